@@ -1,0 +1,9 @@
+namespace WorkItemVisualization
+{
+    public class TestRunStub
+    {
+        public int ID { get; set; }
+
+        public string Url { get; set; }
+    }
+}

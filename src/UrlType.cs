@@ -1,0 +1,10 @@
+namespace WorkItemVisualization
+{
+    public enum UrlType
+    {
+        WorkItem,
+        TestPlan,
+        TestRun,
+        TestResult,
+    }
+}
