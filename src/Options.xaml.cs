@@ -39,7 +39,10 @@ namespace WorkItemVisualization
         {
             // Only btnMTM is read, so any other state, including neither button checked, stores
             // "False".
-            ConfigurationManager.AppSettings.Set("UseMtmLinks", this.ProcessRadioButton(this.btnMTM).ToString());
+            Configuration configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            configuration.AppSettings.Settings["UseMtmLinks"].Value = this.ProcessRadioButton(this.btnMTM).ToString();
+            configuration.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
         }
 
         private bool ProcessRadioButton(RadioButton btn)
