@@ -121,7 +121,7 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
         }
 
         /// <summary>Compares as numbers when both values are numbers, else as text ignoring case.</summary>
-        internal static int Compare(string x, string y)
+        static int Compare(string x, string y)
         {
             double a, b;
             if (double.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out a)

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -42,11 +43,6 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Controls
             _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             _grid.SelectionChanged += (sender, e) => OnClauseFocusChanged();
             _grid.DataError += (sender, e) => e.ThrowException = false;
-            _grid.MouseUp += (sender, e) =>
-            {
-                if (e.Button == MouseButtons.Right && ContextMenuPopup != null)
-                    ContextMenuPopup(this, e);
-            };
             Controls.Add(_grid);
         }
 
@@ -129,8 +125,10 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Controls
             foreach (DataGridViewRow row in _grid.Rows)
             {
                 string field = Cell(row, FieldColumn);
-                if (field.Length == 0 || _store.FieldDefinitions[field] == null)
-                    error = string.Format("Clause {0}: unknown field '{1}'.", row.Index + 1, field);
+                if (field.Length == 0)
+                    error = string.Format("Clause {0}: no field.", row.Index + 1);
+                else if (_store.FieldDefinitions[field] == null)
+                    error = string.Format("Clause {0}: unknown field {1}.", row.Index + 1, field);
                 else if (Cell(row, OperatorColumn).Length == 0)
                     error = string.Format("Clause {0}: no operator.", row.Index + 1);
                 else
@@ -202,6 +200,19 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Controls
         {
             _groups.Remove(CoveredGroup());
             ShowGroups();
+        }
+
+        /// <summary>A right click in the grid raises ContextMenuPopup, at the mouse, in place of showing the context menu itself.</summary>
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_CONTEXTMENU = 0x7B;
+            if (m.Msg != WM_CONTEXTMENU || ContextMenuPopup == null)
+            {
+                base.WndProc(ref m);
+                return;
+            }
+            Point point = PointToClient(Cursor.Position);
+            ContextMenuPopup(this, new MouseEventArgs(MouseButtons.Right, 1, point.X, point.Y, 0));
         }
 
         void OnClauseFocusChanged()
