@@ -90,6 +90,23 @@ namespace WorkItemVisualization.Tests
         }
 
         [Fact]
+        public void ToolbarKeepsItsImagesWhenFocusLeavesTheEditor()
+        {
+            QueryEditorControl editor = Editor(null);
+            var other = new TextBox();
+            using (var form = new Form { Controls = { editor, other } })
+            {
+                form.Show();
+                editor.Focus();
+                Application.DoEvents();
+                other.Focus();
+                Application.DoEvents();
+
+                Assert.NotNull(Button(editor, "Run").Image);
+            }
+        }
+
+        [Fact]
         public void QueryWithAnUnknownColumnOrAClauseWithoutAFieldIsRefused()
         {
             Exception unknownColumn = Assert.Throws<Exception>(() => Editor("SELECT [Custom.Missing] FROM WorkItems").GenerateWIQL("Fabrikam"));

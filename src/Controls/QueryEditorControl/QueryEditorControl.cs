@@ -241,13 +241,6 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
             UpdateToolStripButtons();
         }
 
-        protected override void OnLeave(EventArgs e)
-        {
-            base.OnLeave(e);
-            if (_toolbarImageList != null)
-                _toolbarImageList.Dispose();
-        }
-
         private void toolStripGroupClauseButton_Click_1(object sender, EventArgs e)
         {
             GroupSelectedClauses();
@@ -332,7 +325,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
                 _displayFields = form.DisplayFields;
                 _sortFieldList = form.SortFields;
             }
-            form.Close();
+            form.Dispose();
         }
     }
 
