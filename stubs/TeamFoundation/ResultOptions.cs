@@ -9,12 +9,11 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Controls
     public class DisplayField
     {
         internal readonly string ReferenceName;
-        internal readonly int Width;
 
+        /// <summary>The width is the column's in a result grid, which the stand-in does not show.</summary>
         public DisplayField(string referenceName, int width)
         {
             ReferenceName = referenceName;
-            Width = width;
         }
 
         public override string ToString()
