@@ -11,7 +11,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         QueryBuilderControl queryBuilderControl;
-        private System.Windows.Forms.ToolStrip queryBuilberToolStrip;
+        private System.Windows.Forms.ToolStrip queryBuilderToolStrip;
         private System.Windows.Forms.GroupBox queryBuilderGroupBox;
         private System.Windows.Forms.ToolStripComboBox queryTypeComboBox;
         private System.Windows.Forms.ToolStripButton toolStripRunButton;
@@ -43,7 +43,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
         private void InitializeComponent()
         {
             this.queryBuilderControl = new QueryBuilderControl();
-            this.queryBuilberToolStrip = new System.Windows.Forms.ToolStrip();
+            this.queryBuilderToolStrip = new System.Windows.Forms.ToolStrip();
             this.toolStripRunButton = new System.Windows.Forms.ToolStripButton();
             this.queryTypeComboBox = new System.Windows.Forms.ToolStripComboBox();
             this.toolStripDeleteClauseButton = new System.Windows.Forms.ToolStripButton();
@@ -51,7 +51,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
             this.toolStripUngroupClauseButton = new System.Windows.Forms.ToolStripButton();
             this.toolStripColumnOptionsButton = new System.Windows.Forms.ToolStripButton();
             this.queryBuilderGroupBox = new System.Windows.Forms.GroupBox();
-            this.queryBuilberToolStrip.SuspendLayout();
+            this.queryBuilderToolStrip.SuspendLayout();
             this.queryBuilderGroupBox.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -68,21 +68,21 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
             this.queryBuilderControl.Size = new System.Drawing.Size(930, 502);
             this.queryBuilderControl.TabIndex = 0;
             // 
-            // queryBuilberToolStrip
+            // queryBuilderToolStrip
             // 
-            this.queryBuilberToolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
-            this.queryBuilberToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.queryBuilderToolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
+            this.queryBuilderToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripRunButton,
             this.queryTypeComboBox,
             this.toolStripDeleteClauseButton,
             this.toolStripGroupClauseButton,
             this.toolStripUngroupClauseButton,
             this.toolStripColumnOptionsButton});
-            this.queryBuilberToolStrip.Location = new System.Drawing.Point(0, 0);
-            this.queryBuilberToolStrip.Name = "queryBuilberToolStrip";
-            this.queryBuilberToolStrip.Size = new System.Drawing.Size(936, 25);
-            this.queryBuilberToolStrip.TabIndex = 1;
-            this.queryBuilberToolStrip.Text = "toolStrip1";
+            this.queryBuilderToolStrip.Location = new System.Drawing.Point(0, 0);
+            this.queryBuilderToolStrip.Name = "queryBuilderToolStrip";
+            this.queryBuilderToolStrip.Size = new System.Drawing.Size(936, 25);
+            this.queryBuilderToolStrip.TabIndex = 1;
+            this.queryBuilderToolStrip.Text = "toolStrip1";
             // 
             // toolStripRunButton
             // 
@@ -154,11 +154,11 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.AutoScroll = true;
             this.Controls.Add(this.queryBuilderGroupBox);
-            this.Controls.Add(this.queryBuilberToolStrip);
+            this.Controls.Add(this.queryBuilderToolStrip);
             this.Name = "QueryEditorControl";
             this.Size = new System.Drawing.Size(936, 546);
-            this.queryBuilberToolStrip.ResumeLayout(false);
-            this.queryBuilberToolStrip.PerformLayout();
+            this.queryBuilderToolStrip.ResumeLayout(false);
+            this.queryBuilderToolStrip.PerformLayout();
             this.queryBuilderGroupBox.ResumeLayout(false);
             this.queryBuilderGroupBox.PerformLayout();
             this.ResumeLayout(false);

@@ -33,12 +33,12 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
             this.queryBuilderControl.Initialize(_store, _teamProjectName);
             this.queryBuilderControl.MaximumPreferredHeight = queryBuilderGroupBox.Height - 5;
             InitializeQuery(wiql, teamProjectName);
-            InitalizeQueryBuilderControlEvents();
+            InitializeQueryBuilderControlEvents();
 
             UpdateToolStripButtons();
         }
 
-        private void InitalizeQueryBuilderControlEvents()
+        private void InitializeQueryBuilderControlEvents()
         {
             queryBuilderControl.ClauseFocusChanged += new EventHandler(queryBuilderControl_ClauseFocusChanged);
             queryBuilderControl.ContextMenu = GenerateContextMenu();
@@ -62,7 +62,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
 
         private void InitializeToolStripImages()
         {
-            queryBuilberToolStrip.ImageList = _toolbarImageList;
+            queryBuilderToolStrip.ImageList = _toolbarImageList;
 
             toolStripDeleteClauseButton.ImageIndex = 11;
             toolStripDeleteClauseButton.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;

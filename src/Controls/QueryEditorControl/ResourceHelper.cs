@@ -16,9 +16,9 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
         {
 
             ResourceManager rm;
-            Assembly[] asa = AppDomain.CurrentDomain.GetAssemblies();
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
-            foreach (Assembly a in asa)
+            foreach (Assembly a in assemblies)
             {
                 if (GetAssemblyName(a.FullName) == assemblyName)
                 {
@@ -32,9 +32,9 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
 
         public static System.Drawing.Image GetBitmapResource(string assemblyName, string resourceName)
         {
-            Assembly[] asa = AppDomain.CurrentDomain.GetAssemblies();
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
-            foreach (Assembly a in asa)
+            foreach (Assembly a in assemblies)
             {
                 if (GetAssemblyName(a.FullName) == assemblyName)
                 {
