@@ -36,27 +36,21 @@ namespace WorkItemVisualization
         {
             string mtmUrl = GetBaseMtmUrl(wis);
 
-            string viewCaseUrl = mtmUrl + string.Format("/p:{0}/testing/testcase/open?id={1}", projectName, workItemId);
-
-            return viewCaseUrl;
+            return mtmUrl + string.Format("/p:{0}/testing/testcase/open?id={1}", projectName, workItemId);
         }
 
         internal static string GetMtmTestPlanUrl(WorkItemStore wis, int planId, string projectName)
         {
             string mtmUrl = GetBaseMtmUrl(wis);
 
-            string viewTestPlanUrl = mtmUrl + string.Format("/p:{0}/testing/testplan/connect?id={1}", projectName, planId);
-
-            return viewTestPlanUrl;
+            return mtmUrl + string.Format("/p:{0}/testing/testplan/connect?id={1}", projectName, planId);
         }
 
         internal static string GetMtmTestRunUrl(WorkItemStore wis, int runId, string projectName)
         {
             string mtmUrl = GetBaseMtmUrl(wis);
 
-            string viewTestRunUrl = mtmUrl + string.Format("/p:{0}/testing/testrun/open?id={1}", projectName, runId);
-
-            return viewTestRunUrl;
+            return mtmUrl + string.Format("/p:{0}/testing/testrun/open?id={1}", projectName, runId);
         }
 
         internal static string GetMtmTestResultsUrl(WorkItemStore wis, int runRelativeId, int resultId, string projectName)
@@ -65,23 +59,19 @@ namespace WorkItemVisualization
 
             // The result id fills the id query value and the run-relative id fills runid, which is
             // the reverse of the parameter order.
-            string viewTestResultUrl = mtmUrl + string.Format("/p:{0}/testing/testresult/open?id={1}&runid={2}", projectName, resultId, runRelativeId);
-
-            return viewTestResultUrl;
+            return mtmUrl + string.Format("/p:{0}/testing/testresult/open?id={1}&runid={2}", projectName, resultId, runRelativeId);
         }
 
         internal static Uri GetTWAWorkItemUrl(WorkItemStore wis, int workItemId)
         {
             TswaClientHyperlinkService tfsUrlService = wis.TeamProjectCollection.GetService<TswaClientHyperlinkService>();
-            Uri uri = tfsUrlService.GetWorkItemEditorUrl(workItemId);
-            return uri;
+            return tfsUrlService.GetWorkItemEditorUrl(workItemId);
         }
 
         internal static Uri GetTWAChangesetUrl(WorkItemStore wis, int changesetId)
         {
             TswaClientHyperlinkService tfsUrlService = wis.TeamProjectCollection.GetService<TswaClientHyperlinkService>();
-            Uri uri = tfsUrlService.GetChangesetDetailsUrl(changesetId);
-            return uri;
+            return tfsUrlService.GetChangesetDetailsUrl(changesetId);
         }
 
         /// <summary>
@@ -105,8 +95,7 @@ namespace WorkItemVisualization
         static string GetTWABaseUrl(WorkItemStore wis)
         {
             TswaClientHyperlinkService tfsUrlService = wis.TeamProjectCollection.GetService<TswaClientHyperlinkService>();
-            string url = tfsUrlService.GetHomeUrl().ToString();
-            return url;
+            return tfsUrlService.GetHomeUrl().ToString();
         }
     }
 }

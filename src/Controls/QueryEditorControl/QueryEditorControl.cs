@@ -87,7 +87,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
 
         private static System.Windows.Forms.ImageList GetImageFromResource(string resourceName)
         {
-            var bitmap = (Bitmap)ResourceHelper.GetBitmapResource(WorkItemControlAssemblyName, resourceName);
+            var bitmap = ResourceHelper.GetBitmapResource(WorkItemControlAssemblyName, resourceName);
             ImageList imageList = new System.Windows.Forms.ImageList();
             imageList.ImageSize = new Size(16, 16);
             imageList.TransparentColor = Color.Magenta;
@@ -114,8 +114,7 @@ namespace WorkItemVisualization.Controls.QueryEditorControl
 
         private static Dictionary<string, string> GetWIQLContext(string teamProjectName)
         {
-            var context = new Dictionary<string, string> { { "project", teamProjectName }, { "me", "dummy" } };
-            return context;
+            return new Dictionary<string, string> { { "project", teamProjectName }, { "me", "dummy" } };
         }
 
         private void SetDefaultQuery(string teamProjectName)
